@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace TeltaNix.Http
+{
+    public enum WWWRequestContentType
+    {
+        Text,
+        Image,
+    }
+
+    public interface IWWWResponse
+    {
+        /// <summary>
+        /// The raw WWW is passed along with its request so one handler can serve several requests.
+        /// </summary>
+        void OnWWWResponse(WWWRequest request, WWW www);
+    }
+}
