@@ -56,7 +56,7 @@ namespace TeltaNix.Bridge
         /// <summary>
         /// Show banner Ads
         /// </summary>
-        public void ShowBannerAd(AdsResponse response)
+        public void ShowBannerAd(AdsResponse response = null)
         {
             if (adsManager != null)
             {
@@ -67,7 +67,7 @@ namespace TeltaNix.Bridge
         /// <summary>
         /// Hide banner Ads
         /// </summary>
-        public void HideBannerAd(Bridge.AdsResponse response)
+        public void HideBannerAd(Bridge.AdsResponse response = null)
         {
             if (adsManager != null)
             {
@@ -78,7 +78,7 @@ namespace TeltaNix.Bridge
         /// <summary>
         /// Show interstitial Ad
         /// </summary>
-        public bool ShowInterstitialAd(AdsResponse response)
+        public bool ShowInterstitialAd(AdsResponse response = null)
         {
             if (adsManager != null)
             {
@@ -91,7 +91,7 @@ namespace TeltaNix.Bridge
         /// <summary>
         /// Check if Ad is available
         /// </summary>
-        public bool IsRewardedVideoAdReady(AdsResponse response)
+        public bool IsRewardedVideoAdReady(AdsResponse response = null)
         {
             if (adsManager != null)
             {
@@ -104,7 +104,7 @@ namespace TeltaNix.Bridge
         /// <summary>
         /// Show rewarded video Ad
         /// </summary>
-        public bool ShowRewardedVideoAd(Bridge.AdsResponse response)
+        public bool ShowRewardedVideoAd(Bridge.AdsResponse response = null)
         {
             if (adsManager != null)
             {

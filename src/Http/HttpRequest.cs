@@ -8,6 +8,15 @@ namespace TeltaNix.Http
         Image,
     }
 
+    /// <summary>
+    /// The request a response belongs to.
+    /// </summary>
+    public class WWWRequest
+    {
+        public string url;
+        public WWWRequestContentType contentType;
+    }
+
     public interface IWWWResponse
     {
         /// <summary>

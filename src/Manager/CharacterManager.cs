@@ -270,7 +270,7 @@ namespace TeltaNix.Manager
 			{
 				case 10:	// coin
 				{
-					if(response == ResponseCode.CONFIRM)
+					if(response == ResponseCode.YES)
 					{
 						// consume
                         CurrencyManager.instance.Consume(CharacterLibrary.instance.GetCharacter(currentCharacterIndex).coinPrice);
@@ -285,7 +285,7 @@ namespace TeltaNix.Manager
 				}
 				case 20:	// iap
 				{
-					if(response == ResponseCode.CONFIRM)
+					if(response == ResponseCode.YES)
 					{
 						// Product is not null-checked here; it was found when the prompt opened.
 						IAPProduct product = StoreManager.instance.GetProduct(CharacterLibrary.instance.GetCharacter(currentCharacterIndex).iapProductId);

@@ -24,7 +24,35 @@ namespace TeltaNix.Manager
         private StageManager currentStage; // 目前的關卡 
         private int displayCounter; // 主畫面顯示次數
 
+        [HideInInspector] public bool gameOver;             // the round has ended
+        [HideInInspector] public int currentCoinsEarned;    // coins picked up this round
+        [HideInInspector] public float currentDistance;     // metres driven this round
+        [HideInInspector] public PlayerCar currentPlayer;   // the car on the road
+
         private const string LEAVE_TRIGGER = "Leave";
+        private const string CHARACTER_SELECTED = "CHARACTER_SELECTED";
+
+        /// <summary>
+        /// The vehicle driven, saved under the key CharacterLibrary restores.
+        /// </summary>
+        public int selectedSkin
+        {
+            get { return PlayerPrefsManager.instance.GetInt(CHARACTER_SELECTED, 0); }
+            set { PlayerPrefsManager.instance.SetInt(CHARACTER_SELECTED, value); }
+        }
+
+        /// <summary>
+        /// Readies a new round: the road cleared, the car respawned with full hit points, coins
+        /// and distance at 0.
+        /// </summary>
+        public void Restart()
+        {
+            ObjectPooling.instance.DeactiveAll();
+            PlayerCarSpawner.instance.SpawnTheCar();
+            currentCoinsEarned = 0;
+            currentDistance = 0;
+            gameOver = false;
+        }
 
         /// <summary>
         /// Unity Start

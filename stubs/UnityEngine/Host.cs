@@ -86,6 +86,7 @@ namespace UnityEngine
             Time.timeScale = 1;
             Input.Clear();
             Random.generator = new System.Random(seed);
+            System.IO.Directory.CreateDirectory(persistentDataPath);
             Application.persistentDataPath = persistentDataPath;
             Application.streamingAssetsPath = streamingAssetsPath;
             PlayerPrefs.Load();
