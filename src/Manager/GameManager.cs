@@ -246,8 +246,7 @@ namespace TeltaNix.Manager
             }
 
             characterManager.gameObject.SetActive(false);
-            // currentStage is only assigned in LeaveMainAndShowCharacter, so it must be set before
-            // this runs.
+            // currentStage is assigned when a game starts (StartGame), before a stage can be picked.
             currentStage.gameObject.SetActive(true);
             currentStage.StartStage(index);
         }
@@ -353,6 +352,7 @@ namespace TeltaNix.Manager
 
         private IEnumerator StartGame()
         {
+            currentStage = stageManager;
             stageManager.StartStage(0);
             yield return null;
         }
@@ -362,7 +362,7 @@ namespace TeltaNix.Manager
             // Waits for the end of the frame so the garage turns on after the main panel has been
             // hidden.
             yield return new WaitForEndOfFrame();
-            characterManager.gameObject.SetActive(true);
+            characterManager.Show();
         }
     }
 }

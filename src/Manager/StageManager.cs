@@ -245,6 +245,17 @@ namespace TeltaNix.Manager
             coinSpawnPanel.SetActive(false);
             losingPanel.SetActive(false);
 
+            LoadStage();
+            ShowStageInfo();
+
+            // The round waits on the info panel until the player confirms it.
+            playerResponsed = false;
+            while (!playerResponsed)
+            {
+                yield return null;
+            }
+            infoPanel.SetActive(false);
+
             // The slider spans 0 to the car's full hit points and then follows the current hit
             // points.
             playingHealthSlider.maxValue = GameManager.instance.currentPlayer.carHitPoint;
@@ -474,7 +485,7 @@ namespace TeltaNix.Manager
                 if (!BridgeManager.instance.VideoFinished())
                 {
                     ShowStageLosing();
-                    yield return null;
+                    yield break;
                 }
             }
 

@@ -5,7 +5,7 @@ namespace TeltaNix.Utils
 {
     public class AndroidBackQuit : MonoBehaviour
     {
-        private void OnBackPressed()
+        private void Update()
         {
             // Unity reports the Android back button as Escape.
             if (Input.GetKeyDown(KeyCode.Escape))
