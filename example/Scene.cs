@@ -174,6 +174,10 @@ namespace Example
                 BuildCurrency(currency, ui);
                 game.characterManager = BuildGarage();
                 game.stageManager = BuildStage(kind, ui);
+                if (kind == "story")
+                {
+                    BuildLevelSelect();
+                }
 
                 ui.playButtons = Under(Obj("Play buttons", false), () =>
                 {
@@ -242,7 +246,7 @@ namespace Example
 
         private CharacterManager BuildGarage()
         {
-            CharacterManager garage = Panel("Garage", false, () => { }).AddComponent<CharacterManager>();
+            CharacterManager garage = Panel("Garage", true, () => { }).AddComponent<CharacterManager>();
             garage.flip = Clip("flip");
             garage.coinWindow = Window("BUY_WITH_COINS");
             garage.iapWindow = Window("BUY_WITH_IAP");
@@ -271,7 +275,21 @@ namespace Example
 
         private StageManager BuildStage(string kind, UIManager ui)
         {
-            StageManager stage = Obj("Stage", false).AddComponent<StageManager>();
+            GameObject obj = Obj("Stage");
+            StoryStageManager story = kind == "story" ? obj.AddComponent<StoryStageManager>() : null;
+            ChallengeStageManager challenge = kind == "challenge" ? obj.AddComponent<ChallengeStageManager>() : null;
+            StageManager stage = story ?? challenge ?? obj.AddComponent<StageManager>();
+            if (story != null || challenge != null)
+            {
+                StageLibrary library = Add<StageLibrary>("StageLibrary");
+                library.maxStage = 10;
+                library.minSpeedModifier = 1;
+                library.maxSpeedModifier = 2;
+                library.minSpawnInterval = 0.5f;
+                library.maxSpawnInterval = 1;
+                library.minBombSpawnRate = 0.1f;
+                library.maxBombSpawnRate = 0.4f;
+            }
             stage.uiManager = ui;
             stage.coinSpawn = Clip("coin spawn");
             Under(stage.gameObject, () =>
@@ -279,6 +297,16 @@ namespace Example
                 stage.infoPanel = Panel("Info panel", false, () =>
                 {
                     Label("Info", "Steer with a touch on the left or right of the screen.");
+                    if (story != null)
+                    {
+                        story.stageTitle = Label("Stage title");
+                        story.targetTexts = Texts("Target");
+                    }
+                    if (challenge != null)
+                    {
+                        challenge.highscoreText = Label("Best coins");
+                        challenge.timerText = Label("Best time");
+                    }
                     Btn("Go", stage.OnConfirmInfo);
                 });
                 stage.playingPanel = Panel("Playing panel", false, () =>
@@ -287,6 +315,16 @@ namespace Example
                     stage.playingDistanceText = Label("Distance");
                     stage.playingBestDistanceText = Label("Best distance");
                     stage.playingHealthSlider = Bar("Hit points", 1);
+                    if (story != null)
+                    {
+                        story.playingTitleText = Label("Stage coins");
+                        story.playingTimerText = Label("Time");
+                    }
+                    if (challenge != null)
+                    {
+                        challenge.playingTitleText = Label("Stage coins");
+                        challenge.playingTimerText = Label("Time");
+                    }
                 });
                 stage.pausePanel = Panel("Pause panel", false, () =>
                 {
@@ -305,14 +343,95 @@ namespace Example
                     Btn("Next", stage.OnNextStage);
                     Btn("Leave", stage.OnLeaveStage);
                     Btn("More games", stage.OnShowMoreGame);
+                    if (story != null)
+                    {
+                        story.winningStars = new GameObject[3];
+                        for (int i = 0; i < 3; i++)
+                        {
+                            story.winningStars[i] = Add<Image>("Star").gameObject;
+                        }
+                        story.winningTargetTexts = Texts("Target");
+                        foreach (Text target in story.winningTargetTexts)
+                        {
+                            target.gameObject.AddComponent<Outline>();
+                        }
+                    }
                 });
                 stage.losingPanel = Panel("Losing panel", false, () =>
                 {
+                    if (story != null)
+                    {
+                        story.losingTargetTexts = Texts("Target");
+                    }
+                    if (challenge != null)
+                    {
+                        challenge.finalScoreText = Label("Coins");
+                        challenge.finalTimerText = Label("Time");
+                        challenge.scoreRecord = Label("New best coins", "NEW RECORD").gameObject;
+                        challenge.timerRecord = Label("New best time", "NEW RECORD").gameObject;
+                    }
                     Btn("Retry", stage.OnRetryStage);
                     Btn("Leave", stage.OnLeaveStage);
                 });
             });
             return stage;
+        }
+
+        private Text[] Texts(string name)
+        {
+            return new[] { Label(name + " 1"), Label(name + " 2"), Label(name + " 3") };
+        }
+
+        /// <summary>
+        /// Two categories of levels, their panels and the button prefabs.
+        /// </summary>
+        private void BuildLevelSelect()
+        {
+            GameObject categoryButton = Prefab("Category");
+            categoryButton.AddComponent<Button>();
+            categoryButton.AddComponent<CategoryButton>();
+            Under(categoryButton, () => Label("Name"));
+
+            GameObject levelButton = Prefab("Level");
+            levelButton.AddComponent<Button>();
+            ListButton level = levelButton.AddComponent<ListButton>();
+            Under(levelButton, () =>
+            {
+                Label("Number");
+                level.doneFlag = Add<Image>("Done", false).gameObject;
+                level.doingFlag = Add<Image>("Current", false).gameObject;
+                level.lockFlag = Add<Image>("Locked", false).gameObject;
+                level.stars = new GameObject[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    level.stars[i] = Add<Image>("Star", false).gameObject;
+                }
+            });
+
+            CategoryLibrary library = Add<CategoryLibrary>("CategoryLibrary");
+            library.categories = new[]
+            {
+                new Category { categoryName = "City", categoryButtonPrefab = categoryButton, listButtonPrefab = levelButton, itemCount = 6, prefKey = "CITY" },
+                new Category { categoryName = "Desert", categoryButtonPrefab = categoryButton, listButtonPrefab = levelButton, itemCount = 4, prefKey = "DESERT" },
+            };
+
+            CategoryManager categories = Panel("Category select", true, () => { }).AddComponent<CategoryManager>();
+            Under(categories.gameObject, () =>
+            {
+                categories.progressText = Label("Stars");
+                categories.panel = Obj("Categories");
+            });
+
+            ListManager list = Panel("Level select", true, () => { }).AddComponent<ListManager>();
+            list.itemCountPerPage = 4;
+            list.flip = Clip("flip");
+            Under(list.gameObject, () =>
+            {
+                list.progressText = Label("Stars");
+                list.panel = Obj("Levels");
+                list.prevButton = Btn("Prev page", list.OnPrevSelected).GetComponent<Button>();
+                list.nextButton = Btn("Next page", list.OnNextSelected).GetComponent<Button>();
+            });
         }
 
         private static Character Vehicle(string name, string prefKey, float health, float speed, float turn, int coinPrice, string iapProductId)

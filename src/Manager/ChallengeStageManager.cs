@@ -45,6 +45,10 @@ namespace TeltaNix.Manager
 
 		protected override IEnumerator StagePlaying()
 		{
+			// The road moves only while the stage is not paused.
+			paused = false;
+			uiManager.Playbtn();
+
 			// ok, on-going stage
 			while (stageData.cleared == false)
 			{
@@ -62,10 +66,6 @@ namespace TeltaNix.Manager
 		protected override IEnumerator StageEnding()
 		{
             Debug.Log("[StageEnding] challengestagemanager.");
-			// The base ending runs as its own coroutine, so the result panels below are set up
-			// without waiting for it.
-			StartCoroutine(base.StageEnding());
-
 			if(stageData != null && (stageData.gameOver == false))
 			{
 				// save result

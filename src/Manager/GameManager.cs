@@ -64,6 +64,15 @@ namespace TeltaNix.Manager
             settingPanel.SetActive(false);
             characterManager.gameObject.SetActive(false);
             stageManager.gameObject.SetActive(false);
+            // Level selection too, in a scene that has it.
+            if (CategoryManager.instance != null)
+            {
+                CategoryManager.instance.gameObject.SetActive(false);
+            }
+            if (ListManager.instance != null)
+            {
+                ListManager.instance.gameObject.SetActive(false);
+            }
 
             // wait for localization
             while (!LocalizationManager.instance.IsReady())
@@ -353,7 +362,25 @@ namespace TeltaNix.Manager
         private IEnumerator StartGame()
         {
             currentStage = stageManager;
-            stageManager.StartStage(0);
+
+            // With levels in the scene, Play opens level selection, and a level's button starts
+            // its stage; otherwise a round starts at once.
+            if (CategoryLibrary.instance != null)
+            {
+                if (CategoryLibrary.instance.showCategoryPanel)
+                {
+                    CategoryManager.instance.ShowCategory(typeof(CategoryButton));
+                }
+                else
+                {
+                    CategoryLibrary.instance.ChooseCategory();
+                    ListManager.instance.ShowList(typeof(ListButton));
+                }
+            }
+            else
+            {
+                stageManager.StartStage(1);
+            }
             yield return null;
         }
 

@@ -111,6 +111,7 @@ namespace TeltaNix.Manager
             {
                 // The stage number passed on is also 1-based, so index 4 starts stage 5.
                 GameManager.instance.OnStartStage(index + 1);
+                ListManager.instance.gameObject.SetActive(false);
             }
         }
     }

@@ -101,7 +101,8 @@ namespace TeltaNix.Manager
 
         public virtual void StartStage(int stage)
         {
-            stage = 0;
+            // StageStarting counts it up to the stage asked for.
+            this.stage = stage - 1;
             // The object is activated first because Unity cannot start a coroutine on an inactive
             // GameObject.
             gameObject.SetActive(true);
@@ -489,6 +490,8 @@ namespace TeltaNix.Manager
                 }
             }
 
+            // StageStarting counts up, so the same stage is played again.
+            stage--;
             StartCoroutine(StageCoroutine());
         }
     }

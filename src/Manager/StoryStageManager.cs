@@ -38,15 +38,12 @@ namespace TeltaNix.Manager
             chainStage = 0;
         }
 
-        public override void OnNextStage()
-        {
-            stage++;
-            
-            base.OnNextStage();
-        }
-
         protected override IEnumerator StagePlaying()
         {
+            // The road moves only while the stage is not paused.
+            paused = false;
+            uiManager.Playbtn();
+
             while (!stageData.cleared) 
             {
                 if (stageData != null)
@@ -64,9 +61,6 @@ namespace TeltaNix.Manager
 
         protected override IEnumerator StageEnding()
         {
-            // The base ending is started but not awaited, so it runs alongside the code below.
-            StartCoroutine(base.StageEnding());
-
             if (stageData != null && !stageData.gameOver)
             {
                 ShowStageWinning();
