@@ -31,7 +31,7 @@ namespace UnityEngine
         internal bool done;
         internal object wait;
         internal int waitFrame;
-        internal int yields;
+        internal long order;
         internal double waitUntil;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -49,6 +49,7 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static bool loading;
         private static double fixedTime;
+        private static long yieldCount;
 
         /// <summary>
         /// Length of one frame, in seconds.
@@ -210,14 +211,16 @@ namespace UnityEngine
 
         private static void Resume(bool endOfFrame)
         {
-            var pending = new List<(Coroutine, int)>();
+            // in the order they yielded; one that yields again meanwhile waits for the next pass
+            var pending = new List<(Coroutine, long)>();
             foreach (Coroutine coroutine in coroutines)
             {
-                pending.Add((coroutine, coroutine.yields));
+                pending.Add((coroutine, coroutine.order));
             }
-            foreach ((Coroutine coroutine, int yields) in pending)
+            pending.Sort((a, b) => a.Item2.CompareTo(b.Item2));
+            foreach ((Coroutine coroutine, long order) in pending)
             {
-                if (coroutine.done || coroutine.yields != yields)
+                if (coroutine.done || coroutine.order != order)
                 {
                     continue;
                 }
@@ -279,7 +282,7 @@ namespace UnityEngine
                 }
                 return;
             }
-            coroutine.yields++;
+            coroutine.order = ++yieldCount;
             coroutine.wait = coroutine.routine.Current;
             coroutine.waitFrame = frameCount;
             if (coroutine.wait is WaitForSeconds seconds)
