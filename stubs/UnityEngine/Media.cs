@@ -89,11 +89,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, name = "sprite " + texture.width + "x" + texture.height };
+            return new Sprite { name = "sprite " + texture.width + "x" + texture.height };
         }
     }
 
