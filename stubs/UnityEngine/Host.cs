@@ -68,7 +68,7 @@ namespace UnityEngine
         /// <summary>
         /// Clears the scene, time, input and saved preferences, as a fresh start of the player.
         /// </summary>
-        public static void Reset(string persistentDataPath, string streamingAssetsPath, int seed = 0)
+        public static void Reset(string persistentDataPath, string streamingAssetsPath)
         {
             foreach (GameObject root in roots.ToArray())
             {
@@ -86,7 +86,7 @@ namespace UnityEngine
             Time.deltaTime = 0;
             Time.timeScale = 1;
             Input.Clear();
-            Random.generator = new System.Random(seed);
+            Random.generator = new System.Random(0);
             System.IO.Directory.CreateDirectory(persistentDataPath);
             Application.persistentDataPath = persistentDataPath;
             Application.streamingAssetsPath = streamingAssetsPath;
