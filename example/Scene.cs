@@ -279,7 +279,8 @@ namespace Example
             StoryStageManager story = kind == "story" ? obj.AddComponent<StoryStageManager>() : null;
             ChallengeStageManager challenge = kind == "challenge" ? obj.AddComponent<ChallengeStageManager>() : null;
             StageManager stage = story ?? challenge ?? obj.AddComponent<StageManager>();
-            if (story != null || challenge != null)
+            bool race = story == null && challenge == null;
+            if (!race)
             {
                 StageLibrary library = Add<StageLibrary>("StageLibrary");
                 library.maxStage = 10;
@@ -311,9 +312,12 @@ namespace Example
                 });
                 stage.playingPanel = Panel("Playing panel", false, () =>
                 {
-                    stage.playingCoinText = Label("Coins earned");
-                    stage.playingDistanceText = Label("Distance");
-                    stage.playingBestDistanceText = Label("Best distance");
+                    if (race)
+                    {
+                        stage.playingCoinText = Label("Coins earned");
+                        stage.playingDistanceText = Label("Distance");
+                        stage.playingBestDistanceText = Label("Best distance");
+                    }
                     stage.playingHealthSlider = Bar("Hit points", 1);
                     if (story != null)
                     {
@@ -333,13 +337,17 @@ namespace Example
                 });
                 stage.winningPanel = Panel("Winning panel", false, () =>
                 {
-                    stage.screenshotLeft = Add<Image>("Screenshot start");
-                    stage.screenshotRight = Add<Image>("Screenshot end");
-                    stage.winningCoinText = Label("Coins");
-                    stage.winningDistanceText = Label("Distance");
-                    stage.winningAwardText = Label("Award");
+                    // only the race's StagePlaying and StageEnding fill these
+                    if (race)
+                    {
+                        stage.screenshotLeft = Add<Image>("Screenshot start");
+                        stage.screenshotRight = Add<Image>("Screenshot end");
+                        stage.winningCoinText = Label("Coins");
+                        stage.winningDistanceText = Label("Distance");
+                        stage.winningAwardText = Label("Award");
+                        stage.doubleAwardButton = Btn("Double", stage.OnDoubleReward);
+                    }
                     stage.coinSpawnPanel = Obj("Coin spawn panel", false);
-                    stage.doubleAwardButton = Btn("Double", stage.OnDoubleReward);
                     Btn("Next", stage.OnNextStage);
                     Btn("Leave", stage.OnLeaveStage);
                     Btn("More games", stage.OnShowMoreGame);
