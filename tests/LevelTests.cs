@@ -79,9 +79,11 @@ namespace Tests
             Assert.Equal(new[] { "Done", "Done", "Done", "Done" }, Flags());
             Assert.False(Shows("[Next page]"));
 
+            PlayerPrefs.SetString("CITY", "333333");
             CategoryLibrary.instance.ChooseCategory();
             ListManager.instance.ShowList(typeof(ListButton));
             Wait(1);
+            Assert.Equal(new[] { "Done", "Done" }, Flags());
             Tap("Level", 2);
             Wait(0.5f);
             Assert.True(Shows("Stage title: Stage 6"));

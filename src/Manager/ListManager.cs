@@ -87,11 +87,11 @@ namespace TeltaNix.Manager
                 // page 1.
                 offsetPage = progress / itemCountPerPage;
 
-                if (progress >= category.itemCount)
+                if (progress >= category.itemCount && progress % itemCountPerPage == 0)
                 {
-                    // When every level is done, the index past the end would land one page beyond
-                    // the last, so step back one. For 80 of 80 levels this gives page 1; for 85 of
-                    // 100 nothing changes.
+                    // When every level is done and they fill the last page, the index past the end
+                    // would land one page beyond the last, so step back one. For 80 of 80 levels
+                    // this gives page 1; for 85 of 100 or 100 of 100 nothing changes.
                     offsetPage--;
                 }
             }
