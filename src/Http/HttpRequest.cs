@@ -9,12 +9,10 @@ namespace TeltaNix.Http
     }
 
     /// <summary>
-    /// The request a response belongs to.
+    /// The request a response belongs to; the type only, as nothing sends one.
     /// </summary>
     public class WWWRequest
     {
-        public string url;
-        public WWWRequestContentType contentType;
     }
 
     public interface IWWWResponse
