@@ -22,6 +22,7 @@ namespace TeltaNix.Manager
 
             Texture2D texture = ScreenCapture.CaptureScreenshotAsTexture();
             File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "screenshot" + index + ".png"), texture.EncodeToPNG());
+            Destroy(texture);
         }
     }
 }

@@ -61,6 +61,8 @@ namespace TeltaNix.Manager
         /// </summary>
         protected int stage, stageAward;
         protected bool playerResponsed;
+        // The textures and sprites of the screenshots shown at the last round's end.
+        private Object[] screenshots = new Object[0];
 
         const string FURTHEST_DISTANCE_KEY = "FURTHEST_DISTANCE_KEY";
 
@@ -317,6 +319,12 @@ namespace TeltaNix.Manager
             winningAwardText.text = (GameManager.instance.currentCoinsEarned + (int)(GameManager.instance.currentDistance / 10)).ToString();
             stageAward = GameManager.instance.currentCoinsEarned + (int) (GameManager.instance.currentDistance / 10);
 
+            // The last round's screenshots are released before new ones are made.
+            foreach (Object screenshot in screenshots)
+            {
+                Destroy(screenshot);
+            }
+
             // The 2x2 size is only a starting size; LoadImage resizes the texture to the PNG. Both
             // screenshot files are expected to exist under persistentDataPath.
             Texture2D texture = new Texture2D(2, 2);
@@ -330,6 +338,7 @@ namespace TeltaNix.Manager
             texture2.LoadImage(System.IO.File.ReadAllBytes(filePath2));
             Sprite sprite2 = Sprite.Create(texture2, new Rect(0, 0, texture2.width, texture2.height), new Vector2(0.5f, 0.5f));
             screenshotRight.sprite = sprite2;
+            screenshots = new Object[] { texture, sprite, texture2, sprite2 };
 
             // Doubling is offered only if a rewarded video is ready when the round ends.
             doubleAwardButton.SetActive(BridgeManager.instance.IsRewardedVideoAdReady());

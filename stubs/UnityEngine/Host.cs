@@ -391,6 +391,7 @@ namespace UnityEngine
                 DestroyComponent(component);
                 component.gameObject.components.Remove(component);
             }
+            obj.destroyed = true;
         }
 
         private static void DestroyTree(GameObject gameObject)
