@@ -67,7 +67,7 @@ namespace TeltaNix.Bridge
         /// <summary>
         /// Hide banner Ads
         /// </summary>
-        public void HideBannerAd(Bridge.AdsResponse response = null)
+        public void HideBannerAd(AdsResponse response = null)
         {
             if (adsManager != null)
             {
@@ -104,7 +104,7 @@ namespace TeltaNix.Bridge
         /// <summary>
         /// Show rewarded video Ad
         /// </summary>
-        public bool ShowRewardedVideoAd(Bridge.AdsResponse response = null)
+        public bool ShowRewardedVideoAd(AdsResponse response = null)
         {
             if (adsManager != null)
             {

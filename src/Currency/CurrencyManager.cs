@@ -51,7 +51,7 @@ namespace TeltaNix.Currency
         public string promptPayWithIAPKey;
 
         // Purchasing character
-        private Manager.Character characterPurchasing;
+        private Character characterPurchasing;
         private int purchaseType;
 
         // float step

@@ -286,7 +286,7 @@ namespace TeltaNix.Manager
                 playingDistanceText.text = GameManager.instance.currentDistance.ToString("F2") + "m";
                 playingHealthSlider.value = GameManager.instance.currentPlayer.hitPoint;
 
-                timer += UnityEngine.Time.deltaTime;
+                timer += Time.deltaTime;
                 // Takes a screenshot every 30 seconds of scaled play time, in addition to the one
                 // at the start. No time accumulates while paused.
                 if (timer > 30)
