@@ -57,7 +57,7 @@ namespace TeltaNix.Currency
         // float step
         private float step;
         // time past from last update
-        private float timePasted;
+        private float timePassed;
 
         private void Start()
         {
@@ -69,7 +69,7 @@ namespace TeltaNix.Currency
 
         private void Update()
         {
-            if (rolling && timePasted >= rollingInterval)
+            if (rolling && timePassed >= rollingInterval)
             {
                 float currency = displayCurrency + step;
 
@@ -90,13 +90,13 @@ namespace TeltaNix.Currency
                     }
                 }
 
-                timePasted = 0;
+                timePassed = 0;
             }
         }
 
         private void FixedUpdate()
         {
-            timePasted += Time.fixedDeltaTime;
+            timePassed += Time.fixedDeltaTime;
         }
 
         /// <summary>

@@ -109,9 +109,8 @@ namespace TeltaNix.Manager
         {
             base.ShowStageWinning();
 
-            // Counts the targets met, not the index of the highest. Targets 0 and 2 met gives 2
-            // stars.
-            int highestTargetSatisfied = 0;
+            // One star per target met: targets 0 and 2 met gives 2 stars.
+            int targetsSatisfied = 0;
 
             for (int i = 0; i < 3; i++)
             {
@@ -124,7 +123,7 @@ namespace TeltaNix.Manager
                     // Met targets are white with an outline; unmet targets are grey without one.
                     winningTargetTexts[i].color = new Color(1, 1, 1, 0.5f);
                     outline.enabled = true;
-                    highestTargetSatisfied++;
+                    targetsSatisfied++;
                 }
                 else
                 {
@@ -135,15 +134,15 @@ namespace TeltaNix.Manager
 
             if (CategoryLibrary.instance != null)
             {
-                CategoryLibrary.instance.UpdateProgress(stage, highestTargetSatisfied);
+                CategoryLibrary.instance.UpdateProgress(stage, targetsSatisfied);
             }
 
-            for (int i = 0; i < highestTargetSatisfied; i++)
+            for (int i = 0; i < targetsSatisfied; i++)
             {
                 winningStars[i].SetActive(true);
             }
 
-            for (int i = highestTargetSatisfied; i < 3; i++)
+            for (int i = targetsSatisfied; i < 3; i++)
             {
                 winningStars[i].SetActive(false);
             }
